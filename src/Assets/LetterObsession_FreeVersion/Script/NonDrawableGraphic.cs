@@ -1,0 +1,22 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class NonDrawableGraphic : Graphic {
+
+    public override void SetMaterialDirty()
+    {
+        return;
+    }
+
+    public override void SetVerticesDirty()
+    {
+        return;
+    }
+
+    protected override void OnPopulateMesh(VertexHelper vh)
+    {
+        vh.Clear();
+        return;
+    }
+
+}

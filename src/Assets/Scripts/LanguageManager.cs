@@ -1,0 +1,28 @@
+using UnityEngine;
+
+public class LanguageManager : MonoBehaviour
+{
+    public static LanguageManager instance = null;
+    private static bool created = false;
+    private Language SelectedLanguageInEditor = Language.Hindi;
+
+    private void Awake()
+    {
+        if (!created)
+        {
+            DontDestroyOnLoad(this.gameObject);
+            created = true;
+        }
+        else
+            Destroy(this.gameObject);
+        instance = this;
+    }
+
+    public Language SelectedLanguage
+    {
+        get
+        {
+            return SelectedLanguageInEditor;
+        }
+    }
+}
