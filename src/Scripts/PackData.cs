@@ -53,7 +53,7 @@ public struct PackData
             Sprite mySprite;
 
             tex2D = new Texture2D(2, 2);
-            fileData = File.ReadAllBytes(string.Format(ConstVariables.PackDataIconFilePath, packDisplayImageName));
+            fileData = File.ReadAllBytes(string.Format(ConstVariables.PackDataTitleFilePath, packDisplayImageName));
             tex2D.LoadImage(fileData); //..this will auto-resize the texture dimensions.
             mySprite = Sprite.Create(tex2D, new Rect(0.0f, 0.0f, tex2D.width, tex2D.height), new Vector2(0.5f, 0.5f));
             PackDisplayImage = mySprite;

@@ -1,0 +1,4 @@
+public static class Sounds
+{
+    public const int coinCollect = 19;
+}
