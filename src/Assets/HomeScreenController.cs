@@ -632,6 +632,8 @@ public class HomeScreenController : MonoBehaviour
 
         SoundController.Instance.PlaySound(0);
         FindObjectOfType<TabController>().OnTabClicked(4);
+        if (ConstVariables.ShowBannerOnPackScreen)
+            AdvertiseController.Instance.ShowBanner();
     }
 
     void UnlockPackesAfterIntroPack()

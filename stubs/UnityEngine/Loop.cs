@@ -92,7 +92,7 @@ namespace UnityEngine
 				timers.RemoveAll(due.Contains);
 			}
 			foreach (Timer t in due)
-				if (t.owner == null)
+				if (t.action != null)
 					Guard(t.action);
 				else if (!t.owner.destroyed && !Call(t.owner, t.method))
 					Debug.LogError("Trying to Invoke method: " + t.owner.GetType().Name + "." + t.method + " couldn't be called.");

@@ -199,6 +199,8 @@ public class GameController : MonoBehaviour
         Panel.Find("Image/GeniusChestPanel/Counter").GetComponent<Text>().text = string.Format("{0}/{1}", Stars, ConstVariables.NumberOfStarPerChest);
         Panel.Find("Image/GeniusChestPanel/ButtonOpen").gameObject.SetActive(Stars >= ConstVariables.NumberOfStarPerChest);
         Panel.gameObject.SetActive(true);
+        if (ConstVariables.ShowBannerOnLevelCompletedScreen)
+            AdvertiseController.Instance.ShowBanner();
         if (Stars >= ConstVariables.NumberOfStarPerChest)
             Invoke("OpenGeniusChestAutomatic", 1f);
     }
