@@ -34,6 +34,9 @@ public class PackScreenGenerator : MonoBehaviour
     public void GeneratePacks()
     {
         float CurY = 0;
+        if (PackButtons != null)
+            foreach (GameObject Button in PackButtons)
+                Destroy(Button);
         PackButtons = new List<GameObject>();
         for(int i = 0; i < PackDataList.Count; i++)
         {
