@@ -1,7 +1,8 @@
 // The host: loads "home" (or the scene named by the first argument), then reads one command a line:
 // "<path>: <Method> [argument]" taps (the message goes to that object with the mouse button held),
 // "wait <seconds>" runs the loop, "screen" prints every active Text. After each line the loop runs one
-// simulated second and what changed on screen (the Texts, and the panels) is printed.
+// simulated second and what changed on screen (the Texts, and the panels) is printed. A same-named sibling after the
+// first is named with its number among them ("MapButton(Clone)#2"). At the end of input PlayerPrefs are saved, as at quit.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -39,6 +40,7 @@ public static class Program
             Host.Run(1);
             Print(Shown, Screen());
         }
+        PlayerPrefs.Save();
     }
 
     // Sends the tap "<path>: <Method> [argument]".
@@ -71,7 +73,10 @@ public static class Program
 
     public static string Path(Transform T)
     {
-        return T.parent == null ? T.name : Path(T.parent) + "/" + T.name;
+        if (T.parent == null)
+            return T.name;
+        int Before = T.parent.Cast<Transform>().TakeWhile(C => C != T).Count(C => C.name == T.name);
+        return Path(T.parent) + "/" + T.name + (Before > 0 ? "#" + (Before + 1) : "");
     }
 
     public static Dictionary<string, string> Screen()

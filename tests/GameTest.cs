@@ -68,13 +68,13 @@ public abstract class GameTest : IDisposable
     // A value as saved in the PlayerPrefs file (not only set in memory).
     protected static int Saved(string Key) => JsonDocument.Parse(File.ReadAllText(Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"))).RootElement.GetProperty("Ints").GetProperty(Key).GetInt32();
 
-    // The object at that path, shown or not, without making it where it is missing.
+    // The object at that path (as the host names it), shown or not, without making it where it is missing.
     protected static Transform Get(string Path)
     {
         string[] Names = Path.Split('/');
         Transform T = UnityEngine.Object.FindObjectsOfType<Transform>().FirstOrDefault(R => R.parent == null && R.name == Names[0]);
         foreach (string Name in Names.Skip(1))
-            T = T == null ? null : T.Cast<Transform>().FirstOrDefault(C => C.name == Name);
+            T = T == null ? null : T.Cast<Transform>().FirstOrDefault(C => Program.Path(C).EndsWith("/" + Name));
         return T;
     }
 

@@ -289,9 +289,10 @@ public class JobTests : GameTest
         Button Submit = Get("Canvas/PanelYourRating/Panel/ButtonSubmit").GetComponent<Button>();
         Assert.True(Active("Canvas/PanelYourRating"));
         Assert.False(Submit.interactable);
+        Assert.DoesNotContain("OpenURL", Log(() => Tap("Canvas/PanelYourRating/Panel/ButtonSubmit: OnPointerClick")));
         Tap("Canvas: ButtonApplyRatting 2");
         Assert.True(Submit.interactable);
-        Assert.Contains("OpenURL mailto:feedback@studio.example?subject=", Log(() => Tap("Canvas: ButtonYourRateSubmit")));
+        Assert.Contains("OpenURL mailto:feedback@studio.example?subject=", Log(() => Tap("Canvas/PanelYourRating/Panel/ButtonSubmit: OnPointerClick")));
         Assert.False(Active("Canvas/PanelYourRating") || Active("Canvas/PanelRateUs"));
         Tap("Canvas: ButtonRate");
         Tap("Canvas: ButtonApplyRatting 4");
@@ -351,17 +352,19 @@ public class JobTests : GameTest
         if (After <= DateTime.DaysInMonth(Daily.now.Year, Daily.now.Month))
             Assert.Equal((After.ToString(), Day(After).futureColor), (Day(After).myText.text, Day(After).myText.color));
 
-        Tap("Canvas/DailyLevelPanel: OnClickPlay");
+        Tap("Canvas/DailyLevelPanel/ButtonPlay: OnPointerClick");
         Run(1);
         Assert.Equal(("scene", "ANT"), (Scene, Letters()));
+        Tap("LevelCompletePanel/ButtonContinue: OnPointerClick"); // off until the level complete panel has shown
+        Run(1);
+        Assert.Equal("1", Text("Canvas/LevelText"));
         Win();
         Run(1.5f);
         Assert.Equal((1, 1, 1), (Daily.currentDay.lastCompletedLevel, Daily.currentDay.totalStars, Daily.currentMonth.totalStars));
         Assert.Equal(2, Saved("DailyLevelCounter"));
         Assert.Equal(1f, Get("LevelCompletePanel").GetComponent<CanvasGroup>().alpha);
-        Assert.True(Get("LevelCompletePanel/ButtonContinue").GetComponent<Button>().interactable);
         Assert.Equal(Daily.now.ToString("MMMM") + " " + Today, Text("LevelCompletePanel/LevelShowcase/Day"));
-        Tap("LevelCompletePanel: OnClickContinue");
+        Tap("LevelCompletePanel/ButtonContinue: OnPointerClick");
         Run(1);
         Assert.Equal(("scene", "BAT"), (Scene, Letters()));
         Tap("Canvas: ButtonHome");
@@ -409,7 +412,8 @@ public class JobTests : GameTest
         LevelSelector[] Maps = UnityEngine.Object.FindObjectsOfType<LevelSelector>();
         string[] Files = Directory.GetFiles(Application.streamingAssetsPath + "/Maps/Icons", "*.txt");
         Assert.Equal(Files.Select(F => Path.GetFileNameWithoutExtension(F)).OrderBy(N => N), Maps.Select(M => M.txt.text).OrderBy(N => N));
-        Maps.Single(M => M.txt.text == "2").SendMessage("INPUT_OnClick");
+        string Second = Program.Screen().Single(T => T.Value == "2").Key;
+        Tap(Second.Substring(0, Second.Length - "/Text".Length) + ": INPUT_OnClick");
         Run(1);
         Assert.Equal(("scene", "MAIL"), (Scene, Letters()));
     }

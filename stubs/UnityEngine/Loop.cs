@@ -131,9 +131,9 @@ namespace UnityEngine
 			if (m == null)
 				return false;
 			ParameterInfo[] ps = m.GetParameters();
-			object[] args = ps.Length == 0 ? null : new[] { Convert(arg, ps[0].ParameterType) };
 			try
 			{
+				object[] args = ps.Length == 0 ? null : new[] { Convert(arg, ps[0].ParameterType) };
 				if (m.Invoke(target, args) is IEnumerator routine && target is MonoBehaviour mb)
 					mb.StartCoroutine(routine);
 			}
