@@ -88,10 +88,10 @@ public class JobTests : GameTest
     [Fact]
     public void Job05_LevelCompletedOpensTheGeniusChestAtTwoStars()
     {
-        PlayerPrefs.SetInt("GeniusStarCounter", 1);
+        PlayerPrefs.SetInt("GeniusStarCounter", 3);
         Play("Intro", 2);
         Win();
-        Assert.Equal("2/2", Text("Canvas/PanelLevelCompleted/Image/GeniusChestPanel/Counter"));
+        Assert.Equal("4/2", Text("Canvas/PanelLevelCompleted/Image/GeniusChestPanel/Counter"));
         Assert.True(Active("Canvas/PanelLevelCompleted/Image/GeniusChestPanel/ButtonOpen"));
         int Before = Coins;
         Run(5);
@@ -99,7 +99,16 @@ public class JobTests : GameTest
         Assert.Contains(Coins - Before, ConstVariables.PredefinedCoinRewardForGeniusChest);
         Assert.Contains(Saved("NumberOfHints"), ConstVariables.PredefinedHintRewardForGeniusChest);
         Tap("Canvas/PanelGeniusChestReward: INPUT_CollectGeniusReward");
+        Assert.Equal((2, "2/2"), (Saved("GeniusStarCounter"), Text("Canvas/PanelLevelCompleted/Image/GeniusChestPanel/Counter")));
+        Assert.False(Active("Canvas/PanelGeniusChestReward"));
+        // Two stars are left: the chest opens again once its panel has hidden.
+        Before = Coins;
+        Run(5);
+        Assert.True(Active("Canvas/PanelGeniusChestReward/ButtonCollect"));
+        Assert.Contains(Coins - Before, ConstVariables.PredefinedCoinRewardForGeniusChest);
+        Tap("Canvas/PanelGeniusChestReward: INPUT_CollectGeniusReward");
         Assert.Equal((0, "0/2"), (Saved("GeniusStarCounter"), Text("Canvas/PanelLevelCompleted/Image/GeniusChestPanel/Counter")));
+        Run(2);
         Assert.False(Active("Canvas/PanelGeniusChestReward"));
     }
 
@@ -115,6 +124,7 @@ public class JobTests : GameTest
         Win();
         Assert.True(Active("Canvas/PanelChapterCompleted"));
         Assert.False(Active("Canvas/PanelLevelCompleted"));
+        Assert.Equal(0, PlayerPrefs.GetInt("GeniusStarCounter"));
         Run(3);
         Assert.Equal("40/50", Text("Canvas/PanelChapterCompleted/CrownChestPanel/Counter"));
         int Before = Coins;
@@ -361,7 +371,7 @@ public class JobTests : GameTest
         Win();
         Run(1.5f);
         Assert.Equal((1, 1, 1), (Daily.currentDay.lastCompletedLevel, Daily.currentDay.totalStars, Daily.currentMonth.totalStars));
-        Assert.Equal(2, Saved("DailyLevelCounter"));
+        Assert.Equal((2, 0), (Saved("DailyLevelCounter"), PlayerPrefs.GetInt("GeniusStarCounter")));
         Assert.Equal(1f, Get("LevelCompletePanel").GetComponent<CanvasGroup>().alpha);
         Assert.Equal(Daily.now.ToString("MMMM") + " " + Today, Text("LevelCompletePanel/LevelShowcase/Day"));
         Tap("LevelCompletePanel/ButtonContinue: OnPointerClick");
@@ -416,6 +426,10 @@ public class JobTests : GameTest
         Tap(Second.Substring(0, Second.Length - "/Text".Length) + ": INPUT_OnClick");
         Run(1);
         Assert.Equal(("scene", "MAIL"), (Scene, Letters()));
+        Tap("Canvas: ButtonHome");
+        Run(2);
+        Play("Intro");
+        Assert.Equal("CAT", Letters());
     }
 
     [Fact]

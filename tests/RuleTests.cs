@@ -174,12 +174,39 @@ public class RuleTests : GameTest
     }
 
     [Fact]
+    public void DailyLevelsPastTheDownloadedOnesGoHomeAndADayWithFiveLevelsWonStaysClosed()
+    {
+        DailyLevelManager Daily = DailyLevelManager.instance;
+        PlayerPrefs.SetInt("DailyLevelCounter", 15);
+        Tap("Canvas/DailyLevelPanel/ButtonPlay: OnPointerClick");
+        Run(1);
+        Win();
+        Run(2);
+        Tap("LevelCompletePanel/ButtonContinue: OnPointerClick");
+        Run(2);
+        Assert.Equal("home", Scene);
+        Tap("Canvas/DailyLevelPanel/ButtonPlay: OnPointerClick");
+        Assert.True(Active("Canvas/PanelDownload"));
+
+        // Five levels won, the game closed on the level complete panel: at the next start the day is completed.
+        PlayerPrefs.SetInt("DailyLevelCounter", 1);
+        PlayerPrefs.SetInt(string.Format("Daily_{0}_{1}_{2}_LastCompletedLevel", Daily.now.Year, Daily.now.Month, Daily.now.Day), 5);
+        Daily.SendMessage("Load");
+        Load("home");
+        Tap("Canvas: ButtonDailyCalendar");
+        Run(1);
+        Tap("Canvas/DailyLevelPanel/ButtonPlay: OnPointerClick");
+        Run(1);
+        Assert.Equal("home", Scene);
+    }
+
+    [Fact]
     public void OnlyTheIntroPacksLastLevelUnlocksThePacks()
     {
         Play("Intro", 4);
         Win();
         Assert.False(PlayerPrefs.HasKey("IntroPackCleared") || ConstVariables.IsIntroPackFinished);
-        Tap("Canvas: ButtonNextLevel");
+        Assert.Contains("banner hidden", Log(() => Tap("Canvas: ButtonNextLevel")));
         Run(2);
         Assert.Equal(("scene", "LION"), (Scene, Letters()));
         Load("home");

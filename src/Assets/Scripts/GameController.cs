@@ -48,6 +48,11 @@ public class GameController : MonoBehaviour
     {
         string Pack = ConstVariables.SelectedChapterName;
         CurrentLevel = ConstVariables.IsDailyCalenderLevel ? ConstVariables.DailyCalendarCurrentLevel : PlayerPrefs.GetInt(Pack + "CurrentLevel");
+        if (ConstVariables.IsDailyCalenderLevel && !File.Exists(DailyMapPath()))
+        {
+            SceneManager.LoadScene("home");
+            return;
+        }
         Words = ReadMap(Pack).Split('\n').Select(L => L.Trim()).Where(L => L.Length > 0).Select(L => L.Split(',')).ToList();
 
         IsBossLevel = !ConstVariables.IsDailyCalenderLevel && Array.IndexOf(ConstVariables.LastLevelForEachChapter, CurrentLevel) >= 0;
@@ -71,13 +76,18 @@ public class GameController : MonoBehaviour
     string ReadMap(string Pack)
     {
         if (ConstVariables.IsDailyCalenderLevel)
-            return File.ReadAllText(string.Format("{0}/Daily/{1}/map.txt", Application.persistentDataPath, DailyLevelManager.instance.LevelNumberCounterForBackground()));
+            return File.ReadAllText(DailyMapPath());
         if (!string.IsNullOrEmpty(MapPath))
             return File.ReadAllText(MapPath);
         TextAsset Map = Resources.Load<TextAsset>(string.Format("Maps/{0}/{1}", Pack, CurrentLevel));
         if (Map != null)
             return Map.text;
         return File.ReadAllText(string.Format("{0}{1}/Maps/{2}.txt", ConstVariables.PackStoragePath, Pack, CurrentLevel));
+    }
+
+    string DailyMapPath()
+    {
+        return string.Format("{0}/Daily/{1}/map.txt", Application.persistentDataPath, DailyLevelManager.instance.LevelNumberCounterForBackground());
     }
 
     void NextWord()
@@ -167,7 +177,6 @@ public class GameController : MonoBehaviour
     void LevelWon()
     {
         IsGameOver = true;
-        PlayerPrefs.SetInt("GeniusStarCounter", PlayerPrefs.GetInt("GeniusStarCounter") + 1);
         if (ConstVariables.IsDailyCalenderLevel)
         {
             PlayerPrefs.Save();
@@ -179,6 +188,8 @@ public class GameController : MonoBehaviour
 
         string Pack = ConstVariables.SelectedChapterName;
         PlayerPrefs.SetInt(Pack + "CurrentLevel", CurrentLevel + 1);
+        if (!IsBossLevel)
+            PlayerPrefs.SetInt("GeniusStarCounter", PlayerPrefs.GetInt("GeniusStarCounter") + 1);
         if (Pack == "INTRO" && CurrentLevel == ConstVariables.TempVariableNumberOfLevels)
         {
             PlayerPrefs.SetInt("IntroPackCleared", 1);
@@ -206,6 +217,11 @@ public class GameController : MonoBehaviour
     }
 
     void OpenGeniusChestAutomatic()
+    {
+        Invoke("ShowGeniusChestReward", 0.5f);
+    }
+
+    void ShowGeniusChestReward()
     {
         Transform Panel = transform.Find("PanelGeniusChestReward");
         Panel.Find("ButtonCollect").gameObject.SetActive(false);
@@ -247,13 +263,18 @@ public class GameController : MonoBehaviour
     public void ButtonNextLevel()
     {
         SoundController.Instance.PlaySound(0);
+        AdvertiseController.Instance.HideBanner();
         bool HasLevel = !string.IsNullOrEmpty(MapPath) || PlayerPrefs.GetInt(ConstVariables.SelectedChapterName + "CurrentLevel") <= ConstVariables.TempVariableNumberOfLevels;
+        if (ConstVariables.Lifes <= 0 || !HasLevel)
+            MapPath = null;
         SceneManager.LoadScene(ConstVariables.Lifes > 0 && HasLevel ? "scene" : "home");
     }
 
     public void ButtonHome()
     {
         SoundController.Instance.PlaySound(0);
+        AdvertiseController.Instance.HideBanner();
+        MapPath = null;
         SceneManager.LoadScene("home");
     }
 }

@@ -38,7 +38,7 @@ public class DailyLevelManager : MonoBehaviour {
 			Day day = new Day(i);
 			day.lastCompletedLevel = PlayerPrefs.GetInt(DayKey(day, "LastCompletedLevel"));
 			day.totalStars = PlayerPrefs.GetInt(DayKey(day, "TotalStars"));
-			day.isCompleted = PlayerPrefs.GetInt(DayKey(day, "Completed")) == 1;
+			day.isCompleted = PlayerPrefs.GetInt(DayKey(day, "Completed")) == 1 || day.lastCompletedLevel >= 5;
 			currentMonth.days[i] = day;
 		}
 		currentDay = currentMonth.days[now.Day];
