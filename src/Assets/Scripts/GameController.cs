@@ -265,15 +265,22 @@ public class GameController : MonoBehaviour
         SoundController.Instance.PlaySound(0);
         AdvertiseController.Instance.HideBanner();
         bool HasLevel = !string.IsNullOrEmpty(MapPath) || PlayerPrefs.GetInt(ConstVariables.SelectedChapterName + "CurrentLevel") <= ConstVariables.TempVariableNumberOfLevels;
-        if (ConstVariables.Lifes <= 0 || !HasLevel)
-            MapPath = null;
-        SceneManager.LoadScene(ConstVariables.Lifes > 0 && HasLevel ? "scene" : "home");
+        if (ConstVariables.Lifes > 0 && HasLevel)
+            SceneManager.LoadScene("scene");
+        else
+            GoHome();
     }
 
     public void ButtonHome()
     {
         SoundController.Instance.PlaySound(0);
         AdvertiseController.Instance.HideBanner();
+        GoHome();
+    }
+
+    // The level scene goes home: the level selector's map is no longer chosen.
+    void GoHome()
+    {
         MapPath = null;
         SceneManager.LoadScene("home");
     }
