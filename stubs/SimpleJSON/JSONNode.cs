@@ -59,10 +59,5 @@ namespace SimpleJSON
 		{
 			return d.Value;
 		}
-
-		public override string ToString()
-		{
-			return node == null ? string.Empty : node.ToJsonString();
-		}
 	}
 }

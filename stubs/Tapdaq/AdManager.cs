@@ -56,7 +56,7 @@ namespace Tapdaq
 			Host.Later(() =>
 			{
 				ready.Add(adType + ":" + tag);
-				TDCallbacks.OnAdAvailable(new TDAdEvent(adType, null));
+				TDCallbacks.OnAdAvailable(new TDAdEvent(adType));
 			});
 		}
 
@@ -64,7 +64,7 @@ namespace Tapdaq
 		{
 			if (!ready.Remove(adType + ":" + tag))
 			{
-				Host.Later(() => TDCallbacks.OnAdError(new TDAdEvent(adType, "no ad ready for tag " + tag)));
+				Host.Later(() => TDCallbacks.OnAdError(new TDAdEvent(adType)));
 				return;
 			}
 			Debug.Log("Tapdaq: playing " + adType + " " + tag);
@@ -72,10 +72,10 @@ namespace Tapdaq
 				Host.Later(() =>
 				{
 					TDCallbacks.OnRewardVideoValidated(new TDVideoReward { RewardValid = true });
-					Host.Later(() => TDCallbacks.OnAdClosed(new TDAdEvent(adType, null)));
+					Host.Later(() => TDCallbacks.OnAdClosed(new TDAdEvent(adType)));
 				});
 			else
-				Host.Later(() => TDCallbacks.OnAdClosed(new TDAdEvent(adType, null)));
+				Host.Later(() => TDCallbacks.OnAdClosed(new TDAdEvent(adType)));
 		}
 	}
 }

@@ -27,12 +27,10 @@ namespace Tapdaq
 	public class TDAdEvent
 	{
 		public string adType;
-		public string message;
 
-		public TDAdEvent(string adType, string message)
+		public TDAdEvent(string adType)
 		{
 			this.adType = adType;
-			this.message = message;
 		}
 	}
 

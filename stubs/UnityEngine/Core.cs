@@ -208,9 +208,8 @@ namespace UnityEngine
 		public void Rotate(float xAngle, float yAngle, float zAngle) { eulerAngles = euler + new Vector3(xAngle, yAngle, zAngle); }
 		public void Rotate(Vector3 eulers) { Rotate(eulers.x, eulers.y, eulers.z); }
 		public void Translate(float x, float y, float z) { localPosition += new Vector3(x, y, z); }
-		public void Translate(Vector3 translation) { localPosition += translation; }
 
-		public Transform parent { get { return parentT; } set { SetParent(value); } }
+		public Transform parent { get { return parentT; } }
 
 		public void SetParent(Transform p, bool worldPositionStays = true)
 		{

@@ -104,7 +104,6 @@ namespace UnityEngine
 		}
 
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-		public static Object Load(string path) { return Load(path, typeof(Object)); }
 
 		static Object Load(string path, Type type)
 		{
@@ -181,15 +180,14 @@ namespace UnityEngine
 
 	public sealed class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
 
 		// 100 pixels a unit
-		public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width / 100f, rect.height / 100f, 0)); } }
+		public Bounds bounds { get { return new Bounds { size = new Vector3(rect.width / 100f, rect.height / 100f, 0) }; } }
 
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
-			return new Sprite { texture = texture, rect = rect };
+			return new Sprite { rect = rect };
 		}
 	}
 
@@ -206,10 +204,9 @@ namespace UnityEngine
 		public float volume { get; set; } = 1f;
 		public AudioClip clip { get; set; }
 		public bool loop { get; set; }
-		public bool isPlaying { get; private set; }
 
-		public void Play() { isPlaying = true; }
-		public void PlayOneShot(AudioClip clip) { isPlaying = true; }
+		public void Play() { }
+		public void PlayOneShot(AudioClip clip) { }
 	}
 
 	public sealed class AnimationState
