@@ -24,11 +24,13 @@ public class DayController : MonoBehaviour {
 	bool isSelected = false;
 
 	void Awake () {
+		ResetValues();
+	}
+
+	void OnEnable () {
 		onDayChanged += CheckWasSelected;
 		CalendarController.onMonthChanged += ResetValues;
 		HomeScreenController.onBackClicked += SetStars;
-
-		ResetValues();
 	}
 
 	void OnDisable () {
@@ -60,8 +62,8 @@ public class DayController : MonoBehaviour {
 		myCanvasGroup.alpha = 1f;
 
 		if (year.number < DailyLevelManager.instance.now.Year ||
-			month.number < DailyLevelManager.instance.now.Month ||
-			dayNumber < DailyLevelManager.instance.now.Day) {
+			year.number == DailyLevelManager.instance.now.Year && month.number < DailyLevelManager.instance.now.Month ||
+			year.number == DailyLevelManager.instance.now.Year && month.number == DailyLevelManager.instance.now.Month && dayNumber < DailyLevelManager.instance.now.Day) {
 			SetPastColor();
 		} else if (year.number == DailyLevelManager.instance.now.Year &&
 			month.number == DailyLevelManager.instance.now.Month &&
@@ -87,8 +89,8 @@ public class DayController : MonoBehaviour {
 			SetNowColor();
 			OnClick();
 		} else if (year.number < DailyLevelManager.instance.now.Year ||
-			month.number < DailyLevelManager.instance.now.Month ||
-			day.number < DailyLevelManager.instance.now.Day) {
+			year.number == DailyLevelManager.instance.now.Year && month.number < DailyLevelManager.instance.now.Month ||
+			year.number == DailyLevelManager.instance.now.Year && month.number == DailyLevelManager.instance.now.Month && day.number < DailyLevelManager.instance.now.Day) {
 			SetPastColor();
 		}
 
