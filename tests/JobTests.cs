@@ -422,10 +422,16 @@ public class JobTests : GameTest
         LevelSelector[] Maps = UnityEngine.Object.FindObjectsOfType<LevelSelector>();
         string[] Files = Directory.GetFiles(Application.streamingAssetsPath + "/Maps/Icons", "*.txt");
         Assert.Equal(Files.Select(F => Path.GetFileNameWithoutExtension(F)).OrderBy(N => N), Maps.Select(M => M.txt.text).OrderBy(N => N));
-        string Second = Program.Screen().Single(T => T.Value == "2").Key;
-        Tap(Second.Substring(0, Second.Length - "/Text".Length) + ": INPUT_OnClick");
+        // The first map of the list, won: Next Level plays the list's second map.
+        string First = File.ReadAllLines(Get("Canvas/Scroll/Content/MapButton(Clone)").GetComponent<LevelSelector>().MapFilePath)[0];
+        string Second = File.ReadAllLines(Get("Canvas/Scroll/Content/MapButton(Clone)#2").GetComponent<LevelSelector>().MapFilePath)[0];
+        Tap("Canvas/Scroll/Content/MapButton(Clone): INPUT_OnClick");
         Run(1);
-        Assert.Equal(("scene", "MAIL"), (Scene, Letters()));
+        Assert.Equal(("scene", First), (Scene, Letters()));
+        Win();
+        Tap("Canvas: ButtonNextLevel");
+        Run(1);
+        Assert.Equal(("scene", Second), (Scene, Letters()));
         Tap("Canvas: ButtonHome");
         Run(2);
         Play("Intro");

@@ -264,7 +264,7 @@ public class GameController : MonoBehaviour
     {
         SoundController.Instance.PlaySound(0);
         AdvertiseController.Instance.HideBanner();
-        bool HasLevel = !string.IsNullOrEmpty(MapPath) || PlayerPrefs.GetInt(ConstVariables.SelectedChapterName + "CurrentLevel") <= ConstVariables.TempVariableNumberOfLevels;
+        bool HasLevel = string.IsNullOrEmpty(MapPath) ? PlayerPrefs.GetInt(ConstVariables.SelectedChapterName + "CurrentLevel") <= ConstVariables.TempVariableNumberOfLevels : NextMap();
         if (ConstVariables.Lifes > 0 && HasLevel)
             SceneManager.LoadScene("scene");
         else
@@ -276,6 +276,15 @@ public class GameController : MonoBehaviour
         SoundController.Instance.PlaySound(0);
         AdvertiseController.Instance.HideBanner();
         GoHome();
+    }
+
+    // Chooses the level selector's next map, in the order that its list shows them; false after the last one.
+    bool NextMap()
+    {
+        string[] Maps = Directory.GetFiles(Path.GetDirectoryName(MapPath), "*.txt");
+        int Next = Array.IndexOf(Maps, MapPath) + 1;
+        MapPath = Next < Maps.Length ? Maps[Next] : null;
+        return MapPath != null;
     }
 
     // The level scene goes home: the level selector's map is no longer chosen.
