@@ -707,10 +707,7 @@ public class HomeScreenController : MonoBehaviour
     {
         int MyLastCredits = PlayerPrefs.HasKey("MyGetReward") ? PlayerPrefs.GetInt("MyGetReward") : 0;
 
-        if (MyLastCredits % 2 == 1)
-            MyLastCredits--;
-
-        int ReferedUsers = MyLastCredits / 2; //Number of users referred.
+        int ReferedUsers = MyLastCredits; //Number of users referred.
 
         for (int i = 0; i < 7; i++)
         {

@@ -45,7 +45,7 @@ public class FireBaseHolder : MonoBehaviour
 
         FirebaseStorage.DefaultInstance.RootReference.Child(PackName + ".zip").GetFileAsync(ZipPath, new StorageProgress<DownloadState>(State =>
         {
-            Progress.text = string.Format("{0}%", State.BytesTransferred * 100 / State.TotalByteCount);
+            Progress.text = string.Format("{0}%", State.TotalByteCount > 0 ? State.BytesTransferred * 100 / State.TotalByteCount : 0);
         })).ContinueWithOnMainThread(DownloadTask =>
         {
             if (DownloadTask.IsFaulted || DownloadTask.IsCanceled)

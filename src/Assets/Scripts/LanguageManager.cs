@@ -12,10 +12,10 @@ public class LanguageManager : MonoBehaviour
         {
             DontDestroyOnLoad(this.gameObject);
             created = true;
+            instance = this;
         }
         else
             Destroy(this.gameObject);
-        instance = this;
     }
 
     public Language SelectedLanguage

@@ -152,17 +152,17 @@ public class PackButton : MonoBehaviour
             PlayerPrefs.SetInt("PackOpened", ++Num);
             PlayerPrefs.Save();
             string s = string.Empty;
-            if(Num == 1)
+            if(Num % 10 == 1 && Num % 100 != 11)
             {
-                s = "1st";
+                s = Num + "st";
             }
-            else if (Num ==2)
+            else if (Num % 10 == 2 && Num % 100 != 12)
             {
-                s = "2nd";
+                s = Num + "nd";
             }
-            else if (Num ==3)
+            else if (Num % 10 == 3 && Num % 100 != 13)
             {
-                s = "3rd";
+                s = Num + "rd";
             }
             else
             {

@@ -23,6 +23,7 @@ public class VisibilityController : MonoBehaviour
         
         CanvasGroup myPanel = panel.GetComponent<CanvasGroup>();
 
+        float currentAlpha = myPanel.alpha;
         isShowing = true;
         myPanel.blocksRaycasts = true;
         
@@ -45,7 +46,7 @@ public class VisibilityController : MonoBehaviour
                 }        
                 perc = currentTime / time;
 
-                myPanel.alpha = Mathf.Lerp(0.0f, 1.0f, perc);
+                myPanel.alpha = Mathf.Lerp(currentAlpha, 1.0f, perc);
                 yield return null;
             }
         }

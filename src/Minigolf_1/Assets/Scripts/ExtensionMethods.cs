@@ -5,7 +5,7 @@ public static class MyExtensions
 {
     public static bool IsLast<T>(this List<T> list, T item)
     {
-        return list.IndexOf(item) == list.Count - 1;
+        return list.LastIndexOf(item) == list.Count - 1;
     }
 
     public static T[]RemoveLast<T>(this T[] array)

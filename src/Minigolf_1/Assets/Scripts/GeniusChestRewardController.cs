@@ -40,6 +40,7 @@ public class GeniusChestRewardController : MonoBehaviour
         yield return new WaitForSeconds(WaitTime + 0.5f);
         //Save the money
         PlayerPrefs.SetInt("Coins", PlayerPrefs.GetInt("Coins") + Reward1);
+        PlayerPrefs.SetInt("GeniusStarCounter", PlayerPrefs.GetInt("GeniusStarCounter") - 2);
         PlayerPrefs.Save();
 
         //Reward 2
@@ -132,7 +133,6 @@ public class GeniusChestRewardController : MonoBehaviour
 
     public void INPUT_CollectGeniusReward()
     {
-        PlayerPrefs.SetInt("GeniusStarCounter", PlayerPrefs.GetInt("GeniusStarCounter") - 2);
         PlayerPrefs.Save();
 
         GameObject.Find("Canvas").transform.Find("PanelLevelCompleted/Image/GeniusChestPanel/Counter").GetComponent<Text>().text = string.Format("{0}/{1}", PlayerPrefs.GetInt("GeniusStarCounter"), 2);
