@@ -31,20 +31,20 @@ public class HomeScreenController : MonoBehaviour
 
     void Start()
     {
-        GetComponent<Animation>()["HomeScreenFalling"].speed = 2f;
+        GetComponent<Animation>()["HomeScreenFalling"].speed = ConstVariables.HomeScreenFallingIconSpeed;
         GetComponent<Animation>().Play("HomeScreenFalling");
-        GameObject.Find("Canvas").transform.Find("BuildNumber").GetComponent<Text>().text = "____";
+        GameObject.Find("Canvas").transform.Find("BuildNumber").GetComponent<Text>().text = ConstVariables.CurrentBuildNumber;
 
         if (!PlayerPrefs.HasKey("Coins"))
-            PlayerPrefs.SetInt("Coins", 300);
+            PlayerPrefs.SetInt("Coins", ConstVariables.CoinsOnStart);
 
         if (!PlayerPrefs.HasKey("LikeNotification"))
             PlayerPrefs.SetInt("LikeNotification", 1);
 
         if (!PlayerPrefs.HasKey("Music"))
         {
-            PlayerPrefs.SetInt("Music", 0);
-            PlayerPrefs.SetInt("Sound", 1);
+            PlayerPrefs.SetInt("Music", ConstVariables.DefaultMusic);
+            PlayerPrefs.SetInt("Sound", ConstVariables.DefaultSound);
         }
 
         if (!PlayerPrefs.HasKey("BossCrownChestCounter"))
@@ -101,8 +101,8 @@ public class HomeScreenController : MonoBehaviour
 
     private void UpdateChest()
     {
-        transform.Find("GeniusChest/Progress/Text").GetComponent<Text>().text = string.Format("{0}/{1}", PlayerPrefs.GetInt("GeniusStarCounter"), 2);
-        transform.Find("BossChest/Progress/Text").GetComponent<Text>().text = string.Format("{0}/{1}", PlayerPrefs.GetInt("BossCrownChestCounter"), 50);
+        transform.Find("GeniusChest/Progress/Text").GetComponent<Text>().text = string.Format("{0}/{1}", PlayerPrefs.GetInt("GeniusStarCounter"), ConstVariables.NumberOfStarPerChest);
+        transform.Find("BossChest/Progress/Text").GetComponent<Text>().text = string.Format("{0}/{1}", PlayerPrefs.GetInt("BossCrownChestCounter"), ConstVariables.NumberOfCrownPerChest);
     }
 
     private void UnzipDaily()
@@ -155,7 +155,7 @@ public class HomeScreenController : MonoBehaviour
         PanelStore.Find("Panel/ButtonBuyCoin5/Badge/Text").GetComponent<Text>().text = "BEST VALUE!";
         PanelStore.Find("Panel/ButtonNoAds/Text").GetComponent<Text>().text = "Remove Ads";
         PanelStore.Find("Panel/ButtonRestorePurchase/Text").GetComponent<Text>().text = "Restore Purchase";
-        PanelStore.Find("Panel/ButtonNoAds/Price").GetComponent<Text>().text = "$1.99";
+        PanelStore.Find("Panel/ButtonNoAds/Price").GetComponent<Text>().text = ConstVariables.RemoveAdsValue;
         //Selling coins in PanelStore
         for (int i = 0; i < ConstVariables.IAPReturnCoins.Length; i++)
         {
@@ -450,9 +450,9 @@ public class HomeScreenController : MonoBehaviour
         {
             if (MyCredits % 2 == 1)
             {
-                PanelWelcome.Find("Panel/CoinContainer/CoinButtonText").GetComponent<Text>().text = 100.ToString();
+                PanelWelcome.Find("Panel/CoinContainer/CoinButtonText").GetComponent<Text>().text = ConstVariables.ReferredUserReward.ToString();
                 PanelWelcome.gameObject.SetActive(true);
-                PlayerPrefs.SetInt("Coins", PlayerPrefs.GetInt("Coins") + 100);
+                PlayerPrefs.SetInt("Coins", PlayerPrefs.GetInt("Coins") + ConstVariables.ReferredUserReward);
                 SaveReward();
             }
         }
@@ -581,7 +581,7 @@ public class HomeScreenController : MonoBehaviour
 
     public void TermsCondition()
     {
-        Application.OpenURL("https://privacy.example/privacy-policy/");
+        Application.OpenURL(ConstVariables.TermsAndCondition);
     }
 
     public void ButtonRateUsYes()
@@ -590,7 +590,7 @@ public class HomeScreenController : MonoBehaviour
         PanelRateUs.gameObject.SetActive(false);
 
         AnalyticEvent("Home:Button:RateUs:Yes");
-        Application.OpenURL("https://play.google.com/store/apps/details?id=com.example.wordboss");
+        Application.OpenURL(ConstVariables.AndroidRateUsLink);
     }
 
     public void ButtonRateUsNo()
@@ -651,7 +651,7 @@ public class HomeScreenController : MonoBehaviour
 
             if (!Directory.Exists(string.Format("{0}/Daily/{1}", Application.persistentDataPath, Index)))
             {
-                FireBaseHolder.instance.Packname = string.Format("{0}to{1}", Index, Index + 15 - 1);
+                FireBaseHolder.instance.Packname = string.Format("{0}to{1}", Index, Index + ConstVariables.DownloadNumberOfLevelsForDailyCalendar - 1);
                 FireBaseHolder.instance.HomeScreenObject = this;
                 FireBaseHolder.instance.ReturnObject = null;
 
@@ -779,8 +779,8 @@ public class HomeScreenController : MonoBehaviour
 
     public void ShowEarnCoinPopup()
     {
-        PanelEarnCoins.Find("Panel/TextDesc").GetComponent<Text>().text = "Number of coins earned - " + 15;
-        PanelEarnCoins.Find("Panel/TextDesc_Image/Text").GetComponent<Text>().text = 15.ToString();
+        PanelEarnCoins.Find("Panel/TextDesc").GetComponent<Text>().text = "Number of coins earned - " + ConstVariables.FreeRewardedVideoCoins;
+        PanelEarnCoins.Find("Panel/TextDesc_Image/Text").GetComponent<Text>().text = ConstVariables.FreeRewardedVideoCoins.ToString();
         PanelEarnCoins.Find("Panel/TextDesc_Image").gameObject.SetActive(true);
         PanelEarnCoins.Find("Panel/TextDesc").gameObject.SetActive(false);
         PanelEarnCoins.gameObject.SetActive(true);
@@ -788,7 +788,7 @@ public class HomeScreenController : MonoBehaviour
 
     public void ButtonCollectCoins()
     {
-        PlayerPrefs.SetInt("Coins", PlayerPrefs.GetInt("Coins") + 15);
+        PlayerPrefs.SetInt("Coins", PlayerPrefs.GetInt("Coins") + ConstVariables.FreeRewardedVideoCoins);
         PlayerPrefs.Save();
 
         PanelEarnCoins.gameObject.SetActive(false);
@@ -828,7 +828,7 @@ public class HomeScreenController : MonoBehaviour
     public void ButtonMusic(Toggle change)
     {
         PlayerPrefs.SetInt("Music", change.isOn ? 1 : 0);
-        GameObject.Find("BackgroundMusic").GetComponent<AudioSource>().volume = change.isOn ? 0.1f : 0f;
+        GameObject.Find("BackgroundMusic").GetComponent<AudioSource>().volume = change.isOn ? ConstVariables.BackgroundMusicVolume : 0f;
         PlayerPrefs.Save();
         SoundController.Instance.PlaySound(0);
     }
@@ -851,9 +851,9 @@ public class HomeScreenController : MonoBehaviour
     public void BuyOneLifeWithCoins()
     {
         SoundController.Instance.PlaySound(0);
-        if (PlayerPrefs.GetInt("Coins") >= 50)
+        if (PlayerPrefs.GetInt("Coins") >= ConstVariables.OneLifeCoins)
         {
-            PlayerPrefs.SetInt("Coins", PlayerPrefs.GetInt("Coins") - 50);
+            PlayerPrefs.SetInt("Coins", PlayerPrefs.GetInt("Coins") - ConstVariables.OneLifeCoins);
             PlayerPrefs.Save();
             ConstVariables.AddLife(1);
         }
@@ -866,9 +866,9 @@ public class HomeScreenController : MonoBehaviour
     public void BuyThreeLifeWithCoins()
     {
         SoundController.Instance.PlaySound(0);
-        if (PlayerPrefs.GetInt("Coins") >= 120)
+        if (PlayerPrefs.GetInt("Coins") >= ConstVariables.ThreeLifeCoins)
         {
-            PlayerPrefs.SetInt("Coins", PlayerPrefs.GetInt("Coins") - 120);
+            PlayerPrefs.SetInt("Coins", PlayerPrefs.GetInt("Coins") - ConstVariables.ThreeLifeCoins);
             PlayerPrefs.Save();
             ConstVariables.AddLife(3);
         }

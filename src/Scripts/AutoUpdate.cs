@@ -22,23 +22,23 @@ public class AutoUpdate : MonoBehaviour {
 		if (name == "LevelText") {
 			text.text = "" + GameController.obj.CurrentLevel;
 		} else if (name == "50") {
-			text.text = 50 + "";
+			text.text = ConstVariables.OneLifeCoins + "";
 		} else if (name == "120") {
-			text.text = 120 + "";
+			text.text = ConstVariables.ThreeLifeCoins + "";
 		} else if (name == "RequiredFreezeCoins") {
-			text.text = 25 + "";
+			text.text = ConstVariables.FrozenCoin + "";
 		} else if (name == "RequiredReverseCoins") {
-			text.text = 30 + "";
+			text.text = ConstVariables.ReverseCoin + "";
 		} else if (name == "RequiredRemoveIncorrectCoins") {
-			text.text = 25 + "";
+			text.text = ConstVariables.RemoveIncorrectLettersCoin + "";
 		} else if (name == "LockFreezeLevelNum") {
-			text.text = 11 + "";
+			text.text = ConstVariables.FreezePowerUnlockLevel + "";
 		} else if (name == "LockReverseLevelNum") {
-			text.text = 16 + "";
+			text.text = ConstVariables.ReversePowerUnlockLevel + "";
 		} else if (name == "RequiredHintCoins") {
-			text.text = 20 + "";
+			text.text = ConstVariables.HintCoin + "";
 		} else if (name == "RequiredDoubleHintCoins") {
-			text.text = 30 + "";
+			text.text = ConstVariables.DoubleHintCoin + "";
 		} else if (name == "NewLifeTimerText" && text.text == "FULL") {
 			text.color = new Color(1, 1, 1, 0);
 			transform.parent.Find(name + "_Image").gameObject.SetActive(true);

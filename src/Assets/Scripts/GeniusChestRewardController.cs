@@ -31,16 +31,16 @@ public class GeniusChestRewardController : MonoBehaviour
 
     IEnumerator OpenGeniusChest()
     {
-        SoundController.Instance.PlaySound(19);
+        SoundController.Instance.PlaySound(Sounds.coinCollect);
         yield return new WaitForSeconds(0.5f);
         Reward1 = ConstVariables.PredefinedCoinRewardForGeniusChest[UnityEngine.Random.Range(0, ConstVariables.PredefinedCoinRewardForGeniusChest.Length)];
         transform.Find("Coin").gameObject.SetActive(true);
-        float WaitTime = (Reward1 * 2f) / 200f;
+        float WaitTime = (Reward1 * ConstVariables.CoinSpeedMultiplier) / 200f;
         iTween.ValueTo(gameObject, iTween.Hash("from", 0, "to", Reward1, "time", WaitTime, "easetype", iTween.EaseType.linear, "onupdatetarget", this.gameObject, "onupdate", "UpdateReward1"));
         yield return new WaitForSeconds(WaitTime + 0.5f);
         //Save the money
         PlayerPrefs.SetInt("Coins", PlayerPrefs.GetInt("Coins") + Reward1);
-        PlayerPrefs.SetInt("GeniusStarCounter", PlayerPrefs.GetInt("GeniusStarCounter") - 2);
+        PlayerPrefs.SetInt("GeniusStarCounter", PlayerPrefs.GetInt("GeniusStarCounter") - ConstVariables.NumberOfStarPerChest);
         PlayerPrefs.Save();
 
         //Reward 2
@@ -49,7 +49,7 @@ public class GeniusChestRewardController : MonoBehaviour
         transform.Find("Power1").GetComponent<Image>().sprite = PowersSprite[SelectedPowerIndex];
         Reward2 = GetPowerReward(SelectedPowerIndex);
         transform.Find("Power1").gameObject.SetActive(true);
-        WaitTime = (Reward2 * 2f) / 200f;
+        WaitTime = (Reward2 * ConstVariables.CoinSpeedMultiplier) / 200f;
         iTween.ValueTo(gameObject, iTween.Hash("from", 0, "to", Reward2, "time", WaitTime, "easetype", iTween.EaseType.linear, "onupdatetarget", this.gameObject, "onupdate", "UpdateReward2"));
         yield return new WaitForSeconds(WaitTime + 0.5f);
         //Save the reward
@@ -63,7 +63,7 @@ public class GeniusChestRewardController : MonoBehaviour
             transform.Find("Power2").GetComponent<Image>().sprite = PowersSprite[SelectedPowerIndex];
             Reward3 = GetPowerReward(SelectedPowerIndex);
             transform.Find("Power2").gameObject.SetActive(true);
-            WaitTime = (Reward3 * 2f) / 200f;
+            WaitTime = (Reward3 * ConstVariables.CoinSpeedMultiplier) / 200f;
             iTween.ValueTo(gameObject, iTween.Hash("from", 0, "to", Reward3, "time", WaitTime, "easetype", iTween.EaseType.linear, "onupdatetarget", this.gameObject, "onupdate", "UpdateReward3"));
             yield return new WaitForSeconds(WaitTime + 0.5f);
             //Save the reward
@@ -105,11 +105,11 @@ public class GeniusChestRewardController : MonoBehaviour
     {
         List<int> Result = new List<int>();
         Result.Add(0);
-        if(GameController.obj.CurrentLevel >= 11)
+        if(GameController.obj.CurrentLevel >= ConstVariables.FreezePowerUnlockLevel)
         {
             Result.Add(1);
         }
-        if(GameController.obj.CurrentLevel >= 16)
+        if(GameController.obj.CurrentLevel >= ConstVariables.ReversePowerUnlockLevel)
         {
             Result.Add(2);
         }
@@ -135,9 +135,9 @@ public class GeniusChestRewardController : MonoBehaviour
     {
         PlayerPrefs.Save();
 
-        GameObject.Find("Canvas").transform.Find("PanelLevelCompleted/Image/GeniusChestPanel/Counter").GetComponent<Text>().text = string.Format("{0}/{1}", PlayerPrefs.GetInt("GeniusStarCounter"), 2);
+        GameObject.Find("Canvas").transform.Find("PanelLevelCompleted/Image/GeniusChestPanel/Counter").GetComponent<Text>().text = string.Format("{0}/{1}", PlayerPrefs.GetInt("GeniusStarCounter"), ConstVariables.NumberOfStarPerChest);
 
-        bool IsOpenable = PlayerPrefs.GetInt("GeniusStarCounter") >= 2;
+        bool IsOpenable = PlayerPrefs.GetInt("GeniusStarCounter") >= ConstVariables.NumberOfStarPerChest;
         GameObject.Find("Canvas").transform.Find("PanelLevelCompleted/Image/GeniusChestPanel/ButtonOpen").gameObject.SetActive(IsOpenable);
         if (IsOpenable)
         {

@@ -15,7 +15,7 @@ public class SoundController : MonoBehaviour
     {
         AudioSource AS = new GameObject().AddComponent<AudioSource>();
         AS.gameObject.name = "BackgroundMusic";
-        AS.volume = 0.1f;
+        AS.volume = ConstVariables.BackgroundMusicVolume;
         AS.clip = BackgroundMusic;
         AS.loop = true;
         AS.Play();

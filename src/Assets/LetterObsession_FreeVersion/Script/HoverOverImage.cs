@@ -18,7 +18,7 @@ public class HoverOverImage : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        GetComponent<RectTransform>().sizeDelta = new Vector2(134, 134);
+        GetComponent<RectTransform>().sizeDelta = new Vector2(ConstVariables.LetterAreaWidth, ConstVariables.LetterAreaHeight);
     }
 
     public void SetUp(Letter letter)

@@ -19,9 +19,9 @@ public class ChapterCompleted : MonoBehaviour {
 
     private IEnumerator CreateCoins () {
         GameController.obj.BossReward = 200;
-        int Coins = 5;
+        int Coins = ConstVariables.CoinsToInstantiateOnChapterCompleted;
         Vector3 Pos = GetComponent<RectTransform> ().anchoredPosition;
-        float WaitTime = 1.0f / Coins;
+        float WaitTime = ConstVariables.TotalTimeToInstantiateCoinsInChapterCompleted / Coins;
         float AlphaCut = 1.0f / Coins;
         float ActualAlpha = 1.0f;
         Image GiftImage = transform.Find ("Scorepanel/GiftIcon").GetComponent<Image> ();
@@ -35,7 +35,7 @@ public class ChapterCompleted : MonoBehaviour {
         yield return new WaitForSeconds (0.5f);
         iTween.ValueTo (TextCrownChestCounter.gameObject, iTween.Hash ("from", PlayerPrefs.GetInt ("BossCrownChestCounter"), "to", PlayerPrefs.GetInt ("BossCrownChestCounter") + CrownToIncrease, "time", 1, "easetype", iTween.EaseType.linear, "onupdatetarget", gameObject, "onupdate", "UpdateTextCrownChestCounter"));
         yield return new WaitForSeconds (2);
-        if (PlayerPrefs.GetInt ("BossCrownChestCounter") >= (GameController.obj.IsBossLevelType2 ? 50 : 50)) {            
+        if (PlayerPrefs.GetInt ("BossCrownChestCounter") >= (GameController.obj.IsBossLevelType2 ? ConstVariables.NumberOfCrownPerChestForBossType2 : ConstVariables.NumberOfCrownPerChest)) {            
             transform.Find ("CrownChestPanel/ButtonOpen/Text").GetComponent <Text> ().text = "OPEN";
             transform.Find ("CrownChestPanel/ButtonOpen/Text").gameObject.SetActive (false);
             transform.Find ("CrownChestPanel/ButtonOpen/Text_Image").gameObject.SetActive (true);
@@ -63,9 +63,9 @@ public class ChapterCompleted : MonoBehaviour {
             transform.Find ("Scorepanel/Text_Image").gameObject.SetActive (false);
             if (AdvertiseController.Instance.IsCached (3)) {
                 yield return new WaitForSeconds (1);
-                transform.Find ("Scorepanel/Text").GetComponent <Text> ().text = string.Format ("Watch video to {0}x coins",2);
+                transform.Find ("Scorepanel/Text").GetComponent <Text> ().text = string.Format ("Watch video to {0}x coins",ConstVariables.CoinMultiplierOnBossLevelCompleted);
                 transform.Find ("Scorepanel/Text").gameObject.SetActive (true);
-                transform.Find ("Scorepanel/Text2_Image/Text").GetComponent <Text> ().text = 2.ToString ();
+                transform.Find ("Scorepanel/Text2_Image/Text").GetComponent <Text> ().text = ConstVariables.CoinMultiplierOnBossLevelCompleted.ToString ();
                 transform.Find ("Scorepanel/Text2_Image").gameObject.SetActive (true);
                 transform.Find ("Scorepanel/Text").gameObject.SetActive (false);
                 transform.Find ("ButtonGetFreeCoin").gameObject.SetActive (true);
@@ -85,9 +85,9 @@ public class ChapterCompleted : MonoBehaviour {
 
     private IEnumerator CreateCoins (int mul) {
         GameController.obj.BossReward = 200 * mul;
-        int Coins = 5;
+        int Coins = ConstVariables.CoinsToInstantiateOnChapterCompleted;
         Vector3 Pos = GetComponent<RectTransform> ().anchoredPosition;
-        float WaitTime = 1.0f / Coins;
+        float WaitTime = ConstVariables.TotalTimeToInstantiateCoinsInChapterCompleted / Coins;
         float AlphaCut = 1.0f / Coins;
         float ActualAlpha = 1.0f;
         Image GiftImage = transform.Find ("ButtonGetFreeCoin").GetComponent<Image> ();
@@ -157,7 +157,7 @@ public class ChapterCompleted : MonoBehaviour {
             PlayerPrefs.SetInt ("BossCrownChestCounter", 0);
             PlayerPrefs.Save ();
         }
-        TextCrownChestCounter.text = string.Format ("{0}/{1}", PlayerPrefs.GetInt ("BossCrownChestCounter"), GameController.obj.IsBossLevelType2 ? 50 : 50);
+        TextCrownChestCounter.text = string.Format ("{0}/{1}", PlayerPrefs.GetInt ("BossCrownChestCounter"), GameController.obj.IsBossLevelType2 ? ConstVariables.NumberOfCrownPerChestForBossType2 : ConstVariables.NumberOfCrownPerChest);
         transform.Find ("CrownChestPanel/ButtonOpen").gameObject.SetActive (false);
         transform.Find ("CrownChestPanel").gameObject.SetActive (true);
     }
@@ -206,7 +206,7 @@ public class ChapterCompleted : MonoBehaviour {
     }
 
     public void UpdateTextCrownChestCounter (int Value) {
-        TextCrownChestCounter.text = string.Format ("{0}/{1}", Value, GameController.obj.IsBossLevelType2 ? 50 : 50);
+        TextCrownChestCounter.text = string.Format ("{0}/{1}", Value, GameController.obj.IsBossLevelType2 ? ConstVariables.NumberOfCrownPerChestForBossType2 : ConstVariables.NumberOfCrownPerChest);
         PlayerPrefs.SetInt ("BossCrownChestCounter", Value);
         PlayerPrefs.Save ();
     }
