@@ -707,15 +707,13 @@ public class HomeScreenController : MonoBehaviour
     {
         int MyLastCredits = PlayerPrefs.HasKey("MyGetReward") ? PlayerPrefs.GetInt("MyGetReward") : 0;
 
-        int ReferedUsers = MyLastCredits; //Number of users referred.
-
         for (int i = 0; i < 7; i++)
         {
             PanelShareAndGetFreeCoin.Find("Panel/BaseContainer/User" + (i + 1)).GetComponent<Image>().color = MyLastCredits > i ? new Color(80f / 255f, 226f / 255f, 68f / 255f, 1) : Color.white;
             PanelShareAndGetFreeCoin.Find("Panel/BaseContainer/User" + (i + 1) + "/Number").GetComponent<Text>().text = ConstVariables.FreeCoinsByNumberOfUsers[i] + string.Empty;
             PanelShareAndGetFreeCoin.Find("Panel/BaseContainer/User" + (i + 1) + "/Number").GetComponent<Text>().color = new Color(ConstVariables.ColorCodeForCoinsPopup_R / 255f, ConstVariables.ColorCodeForCoinsPopup_G / 255f, ConstVariables.ColorCodeForCoinsPopup_B / 255f, 1);
         }
-        PanelShareAndGetFreeCoin.Find("Panel/BaseContainer/User8/Text").GetComponent<Text>().text = (ReferedUsers > 7 ? ReferedUsers + string.Empty : "7") + "+  <color=#008000ff>X</color>  " + ConstVariables.FreeCoinsByNumberOfUsers[6];
+        PanelShareAndGetFreeCoin.Find("Panel/BaseContainer/User8/Text").GetComponent<Text>().text = (MyLastCredits > 7 ? MyLastCredits + string.Empty : "7") + "+  <color=#008000ff>X</color>  " + ConstVariables.FreeCoinsByNumberOfUsers[6];
 
         PanelShareAndGetFreeCoin.gameObject.SetActive(true);
     }

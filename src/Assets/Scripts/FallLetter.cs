@@ -8,14 +8,14 @@ public class FallLetter : MonoBehaviour
 
     private LayoutElement LayoutEl;
     private Image LetterImg;
-    public global::Letter Letter;
+    public Letter Letter;
 
     void Start()
     {
 
     }
 
-    public void SetUp(global::Letter letter)
+    public void SetUp(Letter letter)
     {
         LayoutEl = GetComponent<LayoutElement>();
         LetterImg = GetComponent<Image>();

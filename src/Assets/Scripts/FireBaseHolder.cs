@@ -96,12 +96,12 @@ public class FireBaseHolder : MonoBehaviour
             List<Task> Downloads = new List<Task>();
             for (int i = 0; i < N.Count; i++)
             {
-                string IconName = (string)N[i]["PackBoxIconFileName"];
+                string IconName = N[i]["PackBoxIconFileName"];
                 string IconPath = string.Format(ConstVariables.PackDataIconFilePath, IconName);
                 if (Resources.Load<Sprite>("PackData/Icons/" + IconName) == null && !File.Exists(IconPath))
                     Downloads.Add(Root.Child("Icons/" + IconName + ".png").GetFileAsync(IconPath));
 
-                string TitleName = (string)N[i]["PackDisplayImageFileName"];
+                string TitleName = N[i]["PackDisplayImageFileName"];
                 string TitlePath = string.Format(ConstVariables.PackDataTitleFilePath, TitleName);
                 if (Resources.Load<Sprite>("PackData/Titles/" + TitleName) == null && !File.Exists(TitlePath))
                     Downloads.Add(Root.Child("Titles/" + TitleName + ".png").GetFileAsync(TitlePath));

@@ -183,17 +183,17 @@ public class PackScreenGenerator : MonoBehaviour
         PredefinedPacks = new List<string>();
         for (int i=0;i<N.Count;i++)
         {
-            PackDataList.Add(new PackData((int)N[i]["PackType"].AsInt, (int)N[i]["PackRowIndex"].AsInt, (int)N[i]["PackColumnIndex"].AsInt,
-                ColorFromRGBA((int)N[i]["PackBackgroundColor"][0].AsInt, (int)N[i]["PackBackgroundColor"][1].AsInt, (int)N[i]["PackBackgroundColor"][2].AsInt, (int)N[i]["PackBackgroundColor"][3].AsInt),
-                ColorFromRGBA((int)N[i]["PackBoxBGColor"][0].AsInt, (int)N[i]["PackBoxBGColor"][1].AsInt, (int)N[i]["PackBoxBGColor"][2].AsInt, (int)N[i]["PackBoxBGColor"][3].AsInt),
-                (string)N[i]["PackBoxIconFileName"],
-                (string)N[i]["PackDisplayName"],
-                ColorFromRGBA((int)N[i]["PackDisplayNameShadow"][0].AsInt, (int)N[i]["PackDisplayNameShadow"][1].AsInt, (int)N[i]["PackDisplayNameShadow"][2].AsInt, (int)N[i]["PackDisplayNameShadow"][3].AsInt),
-                (string)N[i]["PackDisplayImageFileName"],
+            PackDataList.Add(new PackData(N[i]["PackType"].AsInt, N[i]["PackRowIndex"].AsInt, N[i]["PackColumnIndex"].AsInt,
+                ColorFromRGBA(N[i]["PackBackgroundColor"][0].AsInt, N[i]["PackBackgroundColor"][1].AsInt, N[i]["PackBackgroundColor"][2].AsInt, N[i]["PackBackgroundColor"][3].AsInt),
+                ColorFromRGBA(N[i]["PackBoxBGColor"][0].AsInt, N[i]["PackBoxBGColor"][1].AsInt, N[i]["PackBoxBGColor"][2].AsInt, N[i]["PackBoxBGColor"][3].AsInt),
+                N[i]["PackBoxIconFileName"],
+                N[i]["PackDisplayName"],
+                ColorFromRGBA(N[i]["PackDisplayNameShadow"][0].AsInt, N[i]["PackDisplayNameShadow"][1].AsInt, N[i]["PackDisplayNameShadow"][2].AsInt, N[i]["PackDisplayNameShadow"][3].AsInt),
+                N[i]["PackDisplayImageFileName"],
                 N[i]["PackDefaultLock"].AsBool, N[i]["PackFirebaseLock"].AsBool));
             if(N[i]["PackFirebaseLock"].AsBool == false)
             {
-                PredefinedPacks.Add((string)N[i]["PackBoxIconFileName"]);
+                PredefinedPacks.Add(N[i]["PackBoxIconFileName"]);
             }
         }
 
@@ -217,7 +217,7 @@ public class PackScreenGenerator : MonoBehaviour
         {
             if (PackDataList[i].PackDefaultLock)
             {
-                iTween.ValueTo(PackButtons[i], iTween.Hash("from", 1, "to", 0, "time", 0.5f, "easetype", iTween.EaseType.linear, "onupdatetarget", PackButtons[i], "onupdate", "RemoveLock", "oncompletetarget", PackButtons[i], "oncomplete", "HideLock")); ;
+                iTween.ValueTo(PackButtons[i], iTween.Hash("from", 1, "to", 0, "time", 0.5f, "easetype", iTween.EaseType.linear, "onupdatetarget", PackButtons[i], "onupdate", "RemoveLock", "oncompletetarget", PackButtons[i], "oncomplete", "HideLock"));
                 yield return new WaitForSeconds(0.5f);
             }
         }
