@@ -99,10 +99,10 @@ public class TimeDisplay : MonoBehaviour
                 double intervalsPassed = Math.Floor(ts.TotalSeconds / newLifeInterval.TotalSeconds);
                 if (intervalsPassed > 0)
                 {
-                    int lifesToBix = (int)intervalsPassed;
-                    ConstVariables.AddLife(lifesToBix);
+                    int lifesToAdd = (int)intervalsPassed;
+                    ConstVariables.AddLife(lifesToAdd);
 
-                    for (int i = 0; i < lifesToBix; i++)
+                    for (int i = 0; i < lifesToAdd; i++)
                         lostLifeTimeStamp = lostLifeTimeStamp.Subtract(-newLifeInterval);
 
                     ts = DateTime.Now - lostLifeTimeStamp;
@@ -151,19 +151,19 @@ public class TimeDisplay : MonoBehaviour
             PlayerPrefs.Save();
             TimeSpan ts = DateTime.Now - lostLifeTimeStamp;
             TimeSpan leftTime = newLifeInterval - ts;
-            double secondsFromNowAppAllLives = leftTime.TotalSeconds;
+            double secondsFromNowTillAllLives = leftTime.TotalSeconds;
             int index = 1;
             while (ConstVariables.Lifes + index < MAX_LIVES)
             {
                 index++;
-                secondsFromNowAppAllLives += newLifeInterval.TotalSeconds;
+                secondsFromNowTillAllLives += newLifeInterval.TotalSeconds;
             }
 
 
             var notificationParams = new Assets.SimpleAndroidNotifications.NotificationParams
             {
                 Id = UnityEngine.Random.Range(0, int.MaxValue),
-                Delay = System.TimeSpan.FromSeconds(secondsFromNowAppAllLives),
+                Delay = System.TimeSpan.FromSeconds(secondsFromNowTillAllLives),
                 Title = "Pic Fall",
                 Message = "Your lives are refilled. Play Now!",
                 Ticker = "Pic Fall",
