@@ -1,4 +1,4 @@
-// One test for each job of JOBS.md, through the example's scenes: tap as a player would, run the loop, check what comes back.
+// One test for each thing the game offers, through the example's scenes: tap as a player would, run the loop, check what comes back.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -7,12 +7,12 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class JobTests : GameTest
+public class FeatureTests : GameTest
 {
     static readonly string Data = Application.persistentDataPath;
 
     [Fact]
-    public void Job01_HomeStartsOnFirstRun()
+    public void HomeStartsOnFirstRun()
     {
         Assert.Equal((300, "300", "20"), (Coins, Text("Canvas/CoinButton/CoinButtonText"), Text("Canvas/LifeButton/LivesText")));
         Assert.Equal((0, 1), (Saved("Music"), Saved("Sound")));
@@ -29,7 +29,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job02_PackList()
+    public void PackList()
     {
         var Expected = new (string Name, float Column, float Row, string Progress)[] { ("Intro", 0.5f, 0, "1/5"), ("Icons", 0, -310, "1/3"),
             ("Emojis", 1, -310, "1/2"), ("Pictograms", 0, -620, "1/2"), ("Pictures", 0.5f, -620, "1/2"), ("Christmas", 1, -620, null), ("Animals", 0.5f, -930, null) };
@@ -48,7 +48,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job03_PlayAPack()
+    public void PlayAPack()
     {
         Play("Intro", 2);
         Assert.Equal(("scene", "2", "DOG"), (Scene, Text("Canvas/LevelText"), Letters()));
@@ -68,7 +68,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job04_PlayALevel()
+    public void PlayALevel()
     {
         Play("Intro");
         Assert.True(Active("Canvas/PanelTutHowToPlay"));
@@ -86,7 +86,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job05_LevelCompletedOpensTheGeniusChestAtTwoStars()
+    public void LevelCompletedOpensTheGeniusChestAtTwoStars()
     {
         PlayerPrefs.SetInt("GeniusStarCounter", 3);
         Play("Intro", 2);
@@ -113,7 +113,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job05_ChapterCompletedGivesCoinsAndCrownsAndOpensTheCrownChestAt50()
+    public void ChapterCompletedGivesCoinsAndCrownsAndOpensTheCrownChestAt50()
     {
         PlayerPrefs.SetInt("BossCrownChestCounter", 40);
         Play("Intro", 5);
@@ -140,7 +140,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job06_IntroPackFinishedUnlocksThePacks()
+    public void IntroPackFinishedUnlocksThePacks()
     {
         Play("Intro", 5);
         Win();
@@ -158,7 +158,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job07_DownloadAPack()
+    public void DownloadAPack()
     {
         Tap(Packs + "Animals: ButtonLock");
         Assert.Equal("Download\nAnimals\nPack", Text("Canvas/PanelDownload/Panel/Description"));
@@ -182,7 +182,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job08_DailyReward()
+    public void DailyReward()
     {
         // The day check of TimeDisplay's start (it lives through the whole process, so it started once): the last wheel was yesterday.
         PlayerPrefs.SetInt("TodayNumber", 1);
@@ -204,7 +204,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job09_LivesComeBackAndTheRefillIsNotified()
+    public void LivesComeBackAndTheRefillIsNotified()
     {
         // TimeDisplay counts on the real clock (DateTime.Now): time passing is its lost-life time stamp moving back.
         TimeDisplay Clock = UnityEngine.Object.FindObjectOfType<TimeDisplay>();
@@ -225,7 +225,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job10_BuyLivesWithCoins()
+    public void BuyLivesWithCoins()
     {
         for (int i = 0; i < 20; i++)
             ConstVariables.SpendLife();
@@ -241,7 +241,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job11_StoreAnswersUnpaid()
+    public void StoreAnswersUnpaid()
     {
         Assert.Contains("design event Button:Store", Log(() => Tap("Canvas: ButtonStore")));
         Assert.True(Active("Canvas/PanelStore"));
@@ -259,7 +259,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job12_FreeCoinsByVideo()
+    public void FreeCoinsByVideo()
     {
         string Shown = Log(() => { Tap("Canvas: ButtonGetFreeCoinFromVideo"); Run(0.2f); });
         Assert.Contains("Tapdaq: playing REWARD_AD", Shown);
@@ -272,7 +272,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job13_Settings()
+    public void Settings()
     {
         Tap("Canvas: ButtonSettings");
         Toggle Music = Get("Canvas/PanelSettings/Panel/ToggleMusic").GetComponent<Toggle>();
@@ -293,7 +293,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job14_Rating()
+    public void Rating()
     {
         Tap("Canvas: ButtonRate");
         Button Submit = Get("Canvas/PanelYourRating/Panel/ButtonSubmit").GetComponent<Button>();
@@ -313,7 +313,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job15_ShareAndReferralRewards()
+    public void ShareAndReferralRewards()
     {
         try
         {
@@ -347,7 +347,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job16_DailyChallenge()
+    public void DailyChallenge()
     {
         DailyLevelManager Daily = DailyLevelManager.instance;
         int Today = Daily.now.Day, Before = Today - 1, After = Today + 1;
@@ -384,7 +384,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job16_DailyPlayDownloadsTheNextLevels()
+    public void DailyPlayDownloadsTheNextLevels()
     {
         PlayerPrefs.SetInt("DailyLevelCounter", 16);
         Tap("Canvas/DailyLevelPanel: OnClickPlay");
@@ -400,7 +400,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job17_Tabs()
+    public void Tabs()
     {
         Tap("Canvas/TabBar: OnTabClicked 1");
         Run(0.5f);
@@ -416,7 +416,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job18_LevelSelector()
+    public void LevelSelectorPlaysTheTappedMaps()
     {
         Load("menu");
         LevelSelector[] Maps = UnityEngine.Object.FindObjectsOfType<LevelSelector>();
@@ -439,7 +439,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job19_PackListUpdate()
+    public void PackListUpdate()
     {
         Host.SetRemoteSetting("PackJSONVersionNumber", "2.0");
         WithStoragePackList(() =>
@@ -454,7 +454,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job20_AdsAnalyticsNotifications()
+    public void AdsAnalyticsNotifications()
     {
         Assert.Contains("GameAnalytics: design event 1stPackOpened:INTRO", Log(() => Play("Intro")));
         Load("home");
@@ -469,7 +469,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job21_CreditsAndPrivacy()
+    public void CreditsAndPrivacy()
     {
         Tap("Canvas: ButtonCredits");
         Assert.True(Active("Canvas/PanelCredits"));
@@ -482,7 +482,7 @@ public class JobTests : GameTest
 public class ListHelperTests
 {
     [Fact]
-    public void Job22_ListHelpers()
+    public void ListHelpers()
     {
         List<string> Names = new List<string> { "a", "b", "c" };
         Assert.True(Names.IsLast("c"));
